@@ -163,14 +163,13 @@ namespace UnityEngine
 
     public struct Color
     {
-        public float r, g, b, a;
+        public float r, g, b;
 
         public Color(float r, float g, float b)
         {
             this.r = r;
             this.g = g;
             this.b = b;
-            a = 1f;
         }
 
         public static Color Lerp(Color a, Color b, float t) =>
@@ -226,7 +225,7 @@ namespace UnityEngine
         private string[] assetNames;
 
         public static AssetBundle LoadFromFile(string path) =>
-            File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path), assetNames = File.ReadAllLines(path) } : null;
+            File.Exists(path) ? new AssetBundle { assetNames = File.ReadAllLines(path) } : null;
 
         public T LoadAsset<T>(string name) where T : Object
         {
