@@ -114,7 +114,7 @@ namespace QuameLio.LevelFeatures
                 // every frame or they lapse.
                 if (_crystalLevel == 2)
                 {
-                    gravityConstantLogicCheck();
+                    UpdateAffectedObjects();
 
                     foreach (PhysGrabObject objectGrabbed in objectAffected)
                     {
@@ -273,7 +273,7 @@ namespace QuameLio.LevelFeatures
             StartCoroutine(lerpCoroutine(enabledColor, disabledColor, 3f, 3f, 0f, true));
         }
 
-        private void gravityConstantLogicCheck()
+        private void UpdateAffectedObjects()
         {
             objectAffected.Clear();
             // The 1.2 margin shrinks the active area; at radius 6.5 objects count only within 5.3.
