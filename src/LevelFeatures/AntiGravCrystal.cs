@@ -116,13 +116,13 @@ namespace QuameLio.LevelFeatures
                 {
                     UpdateAffectedObjects();
 
-                    foreach (PhysGrabObject objectGrabbed in objectAffected)
+                    foreach (PhysGrabObject affectedObject in objectAffected)
                     {
-                        if (objectGrabbed)
+                        if (affectedObject)
                         {
-                            objectGrabbed.OverrideDrag(0.1f, 0.1f);
-                            objectGrabbed.OverrideAngularDrag(0.2f, 0.1f);
-                            objectGrabbed.OverrideZeroGravity(0.1f);
+                            affectedObject.OverrideDrag(0.1f, 0.1f);
+                            affectedObject.OverrideAngularDrag(0.2f, 0.1f);
+                            affectedObject.OverrideZeroGravity(0.1f);
                         }
                     }
                     if (localPlayerAffected)
